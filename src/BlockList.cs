@@ -180,7 +180,7 @@ public class BlockList : MonoBehaviour
 			newPos.x = (blockContainerCenterX * (index + 0.5F)) - blockContainerWidth / 2;
 			newPos.y = 0;
 
-			if(GameController.gameMode == GameController.GameMode.Normal) {
+			if(GameController.gameMode == GameController.GameMode.CanRotate) {
 				Vector3 buttonPos = newPos;
 				buttonPos.y = -blockListHeight / 2;
 				buttonPos = UnityEngine.Camera.main.WorldToScreenPoint (transform.TransformPoint (buttonPos));
@@ -238,7 +238,7 @@ public class BlockList : MonoBehaviour
     public void RemoveBlock(GameObject block) {
         // Removed before RandomBlocks so the count shows the free slot.
         listBlocks.Remove(block);
-		if (GameController.gameMode == GameController.GameMode.Normal) {
+		if (GameController.gameMode == GameController.GameMode.CanRotate) {
 			Block blockScript = block.GetComponent<Block> ();
 			if (blockScript.rotateButton) {
 				blockScript.rotateButton.enabled = false;

@@ -88,7 +88,7 @@ public class DailyModeButton : MonoBehaviour
             iTween.MoveTo(messageUnlocked, iTween.Hash("position", hiddenPos, "time", 0.5f));
 
             // then slide up
-            iTween.MoveTo(messageUnlocked, iTween.Hash("position", pos, "delay", 3.0f, "time", 0.5f, "oncompletetarget", GlobalServices.shareInstance, "oncomplete", "DestroyGameObject", "oncompleteparams", messageUnlocked));
+            iTween.MoveTo(messageUnlocked, iTween.Hash("position", pos, "delay", 3.0f, "time", 0.5f, "oncompletetarget", GlobalServices.shareInstance.gameObject, "oncomplete", "DestroyGameObject", "oncompleteparams", messageUnlocked));
         }
     }
 
