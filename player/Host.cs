@@ -140,6 +140,8 @@ public class Host
         Touch(finger, TouchPhase.Moved);
         string seen = DragSeen();
         Touch(finger, TouchPhase.Ended);
+        Text pointsAdd = GameController.instance != null ? GameController.instance.textPointsAdd : null;
+        if (pointsAdd != null && pointsAdd.gameObject.activeInHierarchy) seen += "dropped: " + pointsAdd.text + "\n";
         return seen;
     }
 
@@ -170,8 +172,12 @@ public class Host
             {
                 Text text = o.GetComponent<Text>();
                 if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append(" " + o.name + "=\"" + text.text.Replace("\r\n", "|").TrimEnd('|') + "\"");
+                Image image = o.GetComponent<Image>();
+                if (image != null && o.GetComponent<Button>() == null && image.sprite != null && !string.IsNullOrEmpty(image.sprite.name)) sb.Append(" " + o.name + "[" + image.sprite.name + "]");
                 Button button = o.GetComponent<Button>();
-                if (button != null && button.enabled) sb.Append(button.interactable ? " <" + o.name + ">" : " <" + o.name + " off>");
+                // A button's picture tells its state, as the toggles' on and off sprites do.
+                string picture = button != null && button.image != null && button.image.sprite != null ? " " + button.image.sprite.name : "";
+                if (button != null && button.enabled) sb.Append(" <" + o.name + picture.TrimEnd() + (button.interactable ? ">" : " off>"));
             }
             sb.AppendLine();
         }
@@ -198,14 +204,15 @@ public class Host
                 GameObject tile = board.tiles[x, y];
                 Transform ice = board.matrix[x, y].transform.Find("Ice");
                 char c = '.';
-                if (tile != null)
+                // Ice is drawn over a tile placed on it.
+                if (ice != null && ice.gameObject.activeSelf)
+                {
+                    c = 'I';
+                }
+                else if (tile != null)
                 {
                     Tile t = tile.GetComponent<Tile>();
                     c = t.isHaveBomb ? (char)('0' + Mathf.Clamp(t.bombCount, 0, 9)) : t.myNumDots > 0 ? 'o' : '#';
-                }
-                else if (ice != null && ice.gameObject.activeSelf)
-                {
-                    c = 'I';
                 }
                 sb.Append(c);
             }
@@ -229,7 +236,9 @@ public class Host
             }
             GameObject first = block.matrix.Cast<GameObject>().FirstOrDefault(t => t != null);
             string colour = first != null ? ColorUtility(first.GetComponent<SpriteRenderer>().color) : "";
-            sb.AppendLine("tray " + slot + ": " + string.Join("/", rows) + " " + colour);
+            // A hint pulses its block until the next drag.
+            string pulsing = blockObject.GetComponents<iTween>().Any(t => t.loopType == iTween.LoopType.pingPong) ? " (pulsing)" : "";
+            sb.AppendLine("tray " + slot + ": " + string.Join("/", rows) + " " + colour + pulsing);
             slot++;
         }
     }

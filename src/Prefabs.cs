@@ -73,7 +73,7 @@ public static class Prefabs
     {
         T canvas = Layout.Panel<T>(name, 600, 900);
         canvas.mainImage = canvas.panelMain.AddComponent<Image>();
-        canvas.spriteBombExploded = new Sprite();
+        canvas.spriteBombExploded = Layout.NewSprite("BombExploded");
         canvas.spriteBombExplodedMsg = new Sprite();
         canvas.textMessage = Layout.AddText("TextMessage", canvas.panelMain, 0, 350, message);
         canvas.textFinalPoints = Layout.AddText("TextFinalPoints", canvas.panelMain, 0, 150, "");

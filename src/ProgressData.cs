@@ -50,6 +50,12 @@ public class ProgressData
 
     public static void SaveGameProgress1010(GameProgress1010 progress)
     {
+        // A daily game is a one-off against the clock: it is not kept, so it neither comes back
+        // (won at once, its ice gone) nor replaces the saved game of another mode.
+        if (progress != null && progress.gameMode == GameController.GameMode.DailyMode)
+        {
+            return;
+        }
         GetSharedProgressData().gameProgress1010 = progress;
         SaveLoadProgress.SaveGame();
     }

@@ -392,9 +392,10 @@ namespace UnityEngine
             return true;
         }
 
+        // Play on awake starts after the frame's Start calls, so a source that a Start switches off stays silent.
         void OnEnable()
         {
-            if (playOnAwake) Play();
+            if (playOnAwake && clip != null) Engine.Later(Play);
         }
 
         void OnDisable() => playing = false;

@@ -35,7 +35,7 @@ public class iTween : MonoBehaviour
     float time = 1f;
     float delay;
     EaseType easeType = EaseType.easeOutExpo;
-    LoopType loopType = LoopType.none;
+    public LoopType loopType = LoopType.none;
     string onComplete;
     GameObject onCompleteTarget;
     object onCompleteParams;

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 /// <summary>
@@ -37,4 +38,26 @@ public static class PlayerRun
             return output;
         }
     }
+    // A data folder holding a saved game: cell(x, y) is the saved value (0 empty, 1 a tile of colour
+    // group 0, 1 + 100 * n a tile with a bomb of n); the tray blocks are "###;#/#" (rows split by
+    // '/'), block i of colour i; mode 0 Rotate, 1 Classic, 2 Bomb, 4 DoubleCross; gamedata.json if given.
+    public static string SavedGame(Func<int, int, int> cell, string blocks, int mode = 1, int points = 0, int bombGenerateCount = 0, string gameData = null)
+    {
+        string folder = NewDataFolder();
+        string board = string.Join(",", Enumerable.Range(0, 10).Select(x =>
+            "[" + string.Join(",", Enumerable.Range(0, 10).Select(y => cell(x, y))) + "]"));
+        string tray = string.Join(",", blocks.Split(';').Select((b, n) =>
+        {
+            string[] rows = b.Split('/');
+            return "{\"matrix\":[" + string.Join(",", Enumerable.Range(0, rows[0].Length).Select(i =>
+                "[" + string.Join(",", rows.Select(r => r[i] == '#' ? 1 : 0)) + "]")) + "],\"blockColor\":" + n + "}";
+        }));
+        File.WriteAllText(Path.Combine(folder, "progress.json"), "{\"gameProgress1010\":{\"matrix\":[" + board + "],\"bombGenerateCount\":"
+            + bombGenerateCount + ",\"blockList\":[" + tray + "],\"pointsScored\":" + points + ",\"gameMode\":" + mode + "}}");
+        if (gameData != null) File.WriteAllText(Path.Combine(folder, "gamedata.json"), gameData);
+        return folder;
+    }
+
+    // [0]: the start screen and what came before the script's first show; then one per show.
+    public static string[] Shows(string output) => ("\n" + output).Split("\n== ").Skip(1).ToArray();
 }
