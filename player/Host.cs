@@ -19,11 +19,13 @@ public class Host
     int logShown;
     public bool quit;
 
-    public Host(string dataFolder, int seed)
+    public Host(string dataFolder, int seed, bool noAd)
     {
         Scenes.Register();
         Engine.Reset(dataFolder, seed);
         UnityEngine.SceneManagement.SceneManager.LoadScene(VersionConfig.SCENE_MAIN_MENU_NAME);
+        Engine.Frame();
+        GoogleMobileAdsDemoScript.instance.noAdLoaded = noAd;
         Run(settleTime);
     }
 

@@ -33,8 +33,6 @@ namespace UnityEngine
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         public override string ToString() => name;
 
-        public static Object Instantiate(Object original) => Engine.Clone(original, false, Vector3.zero, Quaternion.identity);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, true, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, false, Vector3.zero, Quaternion.identity);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, true, position, rotation);
 
@@ -129,8 +127,6 @@ namespace UnityEngine
             }
         }
 
-        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
-
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         public Component AddComponent(Type type)
@@ -173,12 +169,8 @@ namespace UnityEngine
         public string tag { get => go.tag; set => go.tag = value; }
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public void SendMessage(string methodName) => Engine.Send(go, methodName, null);
-        public void SendMessage(string methodName, object value) => Engine.Send(go, methodName, value);
     }
 
     public class Behaviour : Component
@@ -206,13 +198,6 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine);
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) routine.done = true;
-        }
-
-        public void StopAllCoroutines() => Engine.StopRoutines(this);
-
         public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0f);
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)
@@ -220,7 +205,6 @@ namespace UnityEngine
             Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Engine.time + time, repeat = repeatRate });
         }
 
-        public void CancelInvoke() => Engine.invokes.ForEach(i => { if (i.owner == this) i.cancelled = true; });
         public void CancelInvoke(string methodName) => Engine.invokes.ForEach(i => { if (i.owner == this && i.method == methodName) i.cancelled = true; });
         public bool IsInvoking(string methodName) => Engine.invokes.Any(i => !i.cancelled && i.owner == this && i.method == methodName);
     }
@@ -247,14 +231,12 @@ namespace UnityEngine
         }
 
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
         public Vector3 lossyScale => parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
 
         public Transform parent { get => parentT; set => SetParent(value, true); }
 
         public Transform root => parentT == null ? this : parentT.root;
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
         public Transform Find(string path)

@@ -13,14 +13,11 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => Engine.deltaTime;
-        public static float time => Engine.time;
     }
 
     public static class Debug
     {
         public static void Log(object message) => Engine.log.Add(message == null ? "Null" : message.ToString());
-        public static void LogWarning(object message) => Log(message);
-        public static void LogError(object message) => Log(message);
     }
 
     public static class Screen
@@ -45,14 +42,10 @@ namespace UnityEngine
         static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
 
         public static int GetInt(string key, int defaultValue = 0) => prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) => prefs[key] = value;
-        public static void SetFloat(string key, float value) => prefs[key] = value;
         public static void SetString(string key, string value) => prefs[key] = value;
         public static bool HasKey(string key) => prefs.ContainsKey(key);
-        public static void DeleteKey(string key) => prefs.Remove(key);
-        public static void DeleteAll() => prefs.Clear();
 
         public static void Save()
         {
@@ -104,14 +97,11 @@ namespace UnityEngine
     {
         Began,
         Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Ended
     }
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27
     }
 
@@ -119,13 +109,11 @@ namespace UnityEngine
     {
         public Vector2 position;
         public TouchPhase phase;
-        public int fingerId;
     }
 
     public static class Input
     {
         public static Touch[] touches => Engine.touches.ToArray();
-        public static int touchCount => Engine.touches.Count;
         public static bool GetKeyUp(KeyCode key) => Engine.keysUp.Contains(key);
     }
 
@@ -182,7 +170,6 @@ namespace UnityEngine
         public Collider collider;
         public Vector3 point;
         public float distance;
-        public Transform transform => collider == null ? null : collider.transform;
     }
 
     public static class Physics
@@ -222,7 +209,6 @@ namespace UnityEngine
 
     public class BoxCollider2D : Component
     {
-        public bool enabled { get; set; } = true;
         public Vector2 size { get; set; } = Vector2.one;
         public Vector2 offset { get; set; }
 
@@ -286,8 +272,6 @@ namespace UnityEngine
         public string url { get; }
         public string error { get; }
         public byte[] bytes { get; } = new byte[0];
-        public bool isDone => true;
-        public string text => Encoding.UTF8.GetString(bytes);
 
         public WWW(string url)
         {
@@ -317,8 +301,10 @@ namespace UnityEngine
         {
             get
             {
-                Texture2D t = new Texture2D(2, 2);
-                return error == null && t.LoadImage(bytes) ? t : null;
+                // As in Unity, data that is no picture gives a small placeholder texture.
+                Texture2D t = new Texture2D(8, 8);
+                t.LoadImage(bytes);
+                return t;
             }
         }
 
@@ -330,21 +316,16 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public string lastState;
-        public string lastTrigger;
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
-        public void Play(string stateName) => lastState = stateName;
         public void Play(string stateName, int layer, float normalizedTime) => lastState = stateName;
         public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
-        public void SetTrigger(string name) => lastTrigger = name;
     }
 
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
     }
 
     public class AudioClip : Object
@@ -364,8 +345,6 @@ namespace UnityEngine
         public AudioClip clip;
         public bool playOnAwake = true;
         public bool loop;
-        public bool mute;
-        public float volume = 1f;
         bool playing;
         float end;
 
@@ -382,8 +361,6 @@ namespace UnityEngine
         {
             if (oneShot != null) Audible(oneShot);
         }
-
-        public void Stop() => playing = false;
 
         bool Audible(AudioClip sound = null)
         {
@@ -403,7 +380,6 @@ namespace UnityEngine
 
     public class Canvas : Behaviour
     {
-        public int sortingOrder;
     }
 
     // Sign-in stand-in: there is no account on this machine, so every request is refused on the next frame.

@@ -7,8 +7,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    public delegate void UnityAction<T0>(T0 arg0);
-
     public class UnityEvent
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
@@ -37,7 +35,6 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text { get; set; } = "";
-        public int fontSize { get; set; } = 14;
     }
 
     public class Image : Graphic
@@ -48,10 +45,7 @@ namespace UnityEngine.UI
 
     public struct SpriteState
     {
-        public Sprite highlightedSprite { get; set; }
         public Sprite pressedSprite { get; set; }
-        public Sprite selectedSprite { get; set; }
-        public Sprite disabledSprite { get; set; }
     }
 
     public struct ColorBlock
@@ -80,10 +74,8 @@ namespace UnityEngine.UI
     {
         public enum Transition
         {
-            None,
             ColorTint,
-            SpriteSwap,
-            Animation
+            SpriteSwap
         }
 
         Image targetImage;

@@ -86,6 +86,10 @@ public class GameTests
         Assert.Contains("Analytics: game_over_click_home", shows[2]);
         Assert.Contains(EmptyBoard, shows[2]);
         Assert.Contains("BestScoreLabel=\"102\"", shows[2]);
+        // With no hat and no ad loaded there is nothing to offer: straight to the game-over screen.
+        string noAd = PlayerRun.Play("tap ButtonClassic; drag 0 0 0; wait 2; show", Saved(Gaps, "#;#####", gameData: "{\"numMagicHat\":0}"), options: "--no-ad");
+        Assert.Contains("[CanvasGameOver(Clone)]", noAd);
+        Assert.DoesNotContain("CanvasGameOverWatchVideo", noAd);
     }
 
     [Fact]

@@ -17,11 +17,11 @@ public static class PlayerRun
         return folder;
     }
 
-    public static string Play(string commands, string dataFolder = null, int seed = 1)
+    public static string Play(string commands, string dataFolder = null, int seed = 1, string options = "")
     {
         dataFolder = dataFolder ?? NewDataFolder();
         string player = Path.Combine(AppContext.BaseDirectory, "Player.dll");
-        ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + player + "\" --data \"" + dataFolder + "\" --seed " + seed)
+        ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + player + "\" --data \"" + dataFolder + "\" --seed " + seed + " " + options)
         {
             RedirectStandardInput = true,
             RedirectStandardOutput = true,
