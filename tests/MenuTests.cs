@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text;
 using Xunit;
 
 public class MenuTests
@@ -17,19 +16,6 @@ public class MenuTests
             File.WriteAllText(path, pathsAndTexts[i + 1]);
         }
         return folder;
-    }
-
-    // PlayerPrefs in the stand-in's file format: "i"/"s", base64 key, value (strings base64 too).
-    static string Prefs(params object[] keysAndValues)
-    {
-        Func<string, string> b64 = s => Convert.ToBase64String(Encoding.UTF8.GetBytes(s));
-        StringBuilder sb = new StringBuilder();
-        for (int i = 0; i < keysAndValues.Length; i += 2)
-        {
-            object v = keysAndValues[i + 1];
-            sb.Append(v is int ? "i\t" + b64((string)keysAndValues[i]) + "\t" + v : "s\t" + b64((string)keysAndValues[i]) + "\t" + b64((string)v)).Append('\n');
-        }
-        return sb.ToString();
     }
 
     static string GameData(string folder) => File.ReadAllText(Path.Combine(folder, "gamedata.json"));
@@ -91,7 +77,7 @@ public class MenuTests
     public void J19_GiftIsReadyAgainOnceItsTimeHasPassed()
     {
         string past = DateTime.Now.AddHours(-1).ToBinary().ToString();
-        string output = PlayerRun.Play("show; tap ButtonGift; show", Folder("PlayerPrefs.txt", Prefs("gift_time_next", past)));
+        string output = PlayerRun.Play("show; tap ButtonGift; show", Folder("PlayerPrefs.txt", PlayerRun.Prefs("gift_time_next", past)));
         string[] shows = output.Split("== ");
         Assert.DoesNotContain("TextCountdown", shows[2]);
         Assert.Contains("home_click_free_gift", shows[3]);
@@ -128,7 +114,7 @@ public class MenuTests
     [Fact]
     public void J22_RateUsAfterFiveGamesLaterAsksAgainRateUsIsRemembered()
     {
-        string folder = Folder("PlayerPrefs.txt", Prefs("NumGames", 4));
+        string folder = Folder("PlayerPrefs.txt", PlayerRun.Prefs("NumGames", 4));
         string later = PlayerRun.Play("tap ButtonClassic; popup Later; show; quit", folder, 2);
         Assert.Contains("Analytics: rate_game_pop_up", later);
         Assert.Contains("Analytics: rate_game_later", later);
@@ -171,9 +157,8 @@ public class MenuTests
     [Fact]
     public void J27_AnalyticsCountsGamesAndScoreLayers()
     {
-        string rows = string.Join(",", Enumerable.Range(0, 10).Select(x => "[" + string.Join(",", Enumerable.Range(0, 10).Select(y => (x + y + 1) % 2)) + "]"));
-        string progress = "{\"gameProgress1010\":{\"matrix\":[" + rows + "],\"bombGenerateCount\":0,\"blockList\":[{\"matrix\":[[1,1]],\"blockColor\":0}],\"pointsScored\":16000,\"gameMode\":1}}";
-        string folder = Folder("progress.json", progress, "PlayerPrefs.txt", Prefs("key_play_game", 19, "key_finished_game", 99));
+        string folder = PlayerRun.SavedGame((x, y) => (x + y + 1) % 2, "#/#", 1, 16000);
+        File.WriteAllText(Path.Combine(folder, "PlayerPrefs.txt"), PlayerRun.Prefs("key_play_game", 19, "key_finished_game", 99));
         string output = PlayerRun.Play("tap ButtonClassic; wait 3; tap ButtonNo; wait 2; show", folder);
         Assert.Contains("Analytics screen: Main Menu", output);
         Assert.Contains("Analytics screen: Game\n", output);

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -135,7 +134,7 @@ public class ModeTests
     public void J14_TimeUpShowsItsMessageThenTheDailyGameOverCanvas()
     {
         string folder = PlayerRun.NewDataFolder();
-        File.WriteAllText(Path.Combine(folder, "PlayerPrefs.txt"), "i\t" + Convert.ToBase64String(Encoding.UTF8.GetBytes("daily_mode_unlocked")) + "\t1\n");
+        File.WriteAllText(Path.Combine(folder, "PlayerPrefs.txt"), PlayerRun.Prefs("daily_mode_unlocked", 1));
         string[] shows = Shows(PlayerRun.Play("tap ButtonDaily; tap ButtonOK; wait 92; show; wait 2; show; wait 2; show; tap ButtonOK; show", folder));
         Assert.Contains("TextTime=\"00:01\"", shows[1]);
         Assert.Equal(10, Regex.Matches(shows[1], "Sound: clockCountDown").Count);

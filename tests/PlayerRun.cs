@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
 using Xunit;
 
 /// <summary>
@@ -60,4 +61,17 @@ public static class PlayerRun
 
     // [0]: the start screen and what came before the script's first show; then one per show.
     public static string[] Shows(string output) => ("\n" + output).Split("\n== ").Skip(1).ToArray();
+
+    // PlayerPrefs in the stand-in's file format: "i"/"s", base64 key, value (strings base64 too).
+    public static string Prefs(params object[] keysAndValues)
+    {
+        Func<string, string> b64 = s => Convert.ToBase64String(Encoding.UTF8.GetBytes(s));
+        StringBuilder sb = new StringBuilder();
+        for (int i = 0; i < keysAndValues.Length; i += 2)
+        {
+            object v = keysAndValues[i + 1];
+            sb.Append(v is int ? "i\t" + b64((string)keysAndValues[i]) + "\t" + v : "s\t" + b64((string)keysAndValues[i]) + "\t" + b64((string)v)).Append('\n');
+        }
+        return sb.ToString();
+    }
 }
