@@ -175,11 +175,11 @@ public class Host
                 Text text = o.GetComponent<Text>();
                 if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append(" " + o.name + "=\"" + text.text.Replace("\r\n", "|").TrimEnd('|') + "\"");
                 Image image = o.GetComponent<Image>();
-                if (image != null && o.GetComponent<Button>() == null && image.sprite != null && !string.IsNullOrEmpty(image.sprite.name)) sb.Append(" " + o.name + "[" + image.sprite.name + "]");
+                string picture = image != null ? Picture(image.sprite) : "";
                 Button button = o.GetComponent<Button>();
+                if (button == null && picture != "") sb.Append(" " + o.name + "[" + picture + "]");
                 // A button's picture tells its state, as the toggles' on and off sprites do.
-                string picture = button != null && button.image != null && button.image.sprite != null ? " " + button.image.sprite.name : "";
-                if (button != null && button.enabled) sb.Append(" <" + o.name + picture.TrimEnd() + (button.interactable ? ">" : " off>"));
+                if (button != null && button.enabled) sb.Append(" <" + o.name + (picture != "" ? " " + picture : "") + (button.interactable ? ">" : " off>"));
             }
             sb.AppendLine();
         }
@@ -194,10 +194,19 @@ public class Host
         return sb.ToString();
     }
 
+    // A sprite's name; a picture loaded from a file or the network has none, so its size stands in.
+    static string Picture(Sprite sprite)
+    {
+        if (sprite == null) return "";
+        if (!string.IsNullOrEmpty(sprite.name)) return sprite.name;
+        return sprite.texture != null ? "picture " + sprite.texture.width + "x" + sprite.texture.height : "";
+    }
+
     static void ShowBoard(StringBuilder sb, Board board)
     {
         if (board.matrix == null || !board.gameObject.activeInHierarchy) return;
         sb.AppendLine("board (. empty, # tile, digit bomb, I ice, o dots):");
+        int mostDots = 0;
         for (int y = 0; y < board.matrix.GetLength(1); y++)
         {
             sb.Append("  ");
@@ -214,12 +223,14 @@ public class Host
                 else if (tile != null)
                 {
                     Tile t = tile.GetComponent<Tile>();
+                    mostDots = Mathf.Max(mostDots, t.myNumDots);
                     c = t.isHaveBomb ? (char)('0' + Mathf.Clamp(t.bombCount, 0, 9)) : t.myNumDots > 0 ? 'o' : '#';
                 }
                 sb.Append(c);
             }
             sb.AppendLine();
         }
+        if (mostDots > 0) sb.AppendLine("most dots on a tile: " + mostDots);
     }
 
     static void ShowTray(StringBuilder sb, BlockList blockList)

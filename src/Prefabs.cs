@@ -187,9 +187,10 @@ public static class Prefabs
         r["Prefab/TileDots"] = () =>
         {
             GameObject go = new GameObject("TileDots");
-            for (int i = 0; i < 3; i++)
+            // As many dots as a colour group on the board can earn: one per ten of its cells.
+            for (int i = 0; i < Board.matrixWidth * Board.matrixHeight / 10; i++)
             {
-                Layout.AddSprite("Dot" + i, go, -0.15f + 0.15f * i, 0).gameObject.SetActive(false);
+                Layout.AddSprite("Dot" + i, go, -0.2f + 0.1f * (i % 5), 0.05f - 0.1f * (i / 5)).gameObject.SetActive(false);
             }
             return go;
         };

@@ -107,15 +107,20 @@ public static class Scenes
         ButtonGift buttonGift = gift.gameObject.AddComponent<ButtonGift>();
         buttonGift.button = gift;
         buttonGift.imageGift = Layout.AddImage("ImageGift", gift.gameObject, 0, 0);
+        buttonGift.imageGift.sprite = Layout.NewSprite("Gift");
         buttonGift.imageGift.gameObject.AddComponent<GiftAnimation>();
         buttonGift.textCountdown = Layout.AddText("TextCountdown", gift.gameObject, 0, 0, "");
         buttonGift.textCountdown.gameObject.SetActive(false);
         buttonGift.imageWatchVideo = Layout.AddImage("ImageWatchVideo", gift.gameObject, 40, 40);
+        buttonGift.imageWatchVideo.sprite = Layout.NewSprite("WatchVideo");
         buttonGift.imageWatchVideo.gameObject.SetActive(false);
         buttonGift.imageHaveGiftNoti = Layout.AddImage("ImageHaveGiftNoti", gift.gameObject, 40, 40);
+        buttonGift.imageHaveGiftNoti.sprite = Layout.NewSprite("GiftNoti");
         buttonGift.spriteButtonGiftNormal = Layout.NewSprite("GiftNormal");
         buttonGift.spriteButtonGiftNormalHover = Layout.NewSprite("GiftNormalHover");
         buttonGift.spriteButtonGiftDisable = Layout.NewSprite("GiftDisable");
+        gift.image.sprite = buttonGift.spriteButtonGiftNormal;
+        gift.transition = Button.Transition.SpriteSwap;
         gift.onClick.AddListener(buttonGift.ReceiveGift);
 
         Button watchAds = Layout.AddButton("ButtonWatchAds", canvas, 0, -480, null);

@@ -11,6 +11,9 @@ public class TutorialNewController : MonoBehaviour
 
     GameController game;
 
+    // The hidden game's state, which each step's GameController.Start overwrites.
+    GameController.GameState gameState;
+
     GameObject currentStep;
 
     int currentIndex;
@@ -24,6 +27,7 @@ public class TutorialNewController : MonoBehaviour
     {
         // Remembered before the first step's GameController takes over GameController.instance.
         game = GameController.instance;
+        gameState = GameController.gameState;
         game.HideAll();
         ShowStep(0);
     }
@@ -45,6 +49,7 @@ public class TutorialNewController : MonoBehaviour
         {
             // Showing the game again makes it GameController.instance again (its OnEnable).
             game.ShowAll();
+            GameController.gameState = gameState;
             Destroy(gameObject);
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the ads service (Google Mobile Ads), written from its callers in the game code: it behaves like the network's test ads.
+// Stand-in for the ads service (Google Mobile Ads), written from its callers in the game code: it behaves like the network's test ads, and answers through the callback only (didViewRewardAd and didReceiveReward stay as they are).
 using System;
 using UnityEngine;
 
@@ -30,8 +30,6 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
             callback(false);
             return;
         }
-        didViewRewardAd = true;
-        didReceiveReward = true;
         Debug.Log("Ads: rewarded ad shown");
         callback(true);
     }

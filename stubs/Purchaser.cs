@@ -20,24 +20,4 @@ public class Purchaser : MonoBehaviour
     {
         Debug.Log("Store: purchase refused (" + productId + ")");
     }
-
-    // What the store's success answer would do; nothing in the program calls it.
-    public void OnPurchaseSucceeded(string productId)
-    {
-        if (productId == Product3MagicHats)
-        {
-            if (GameController.instance != null)
-            {
-                GameController.instance.BuyMagicHat();
-            }
-            else
-            {
-                GameData.GetSharedGamedata().numMagicHat += 3;
-            }
-        }
-        else if (productId == ProductRemoveAds)
-        {
-            GameData.GetSharedGamedata().isAdmobEnable = false;
-        }
-    }
 }

@@ -78,9 +78,11 @@ public class GameTests
     public void J6_WatchingTheVideoGoesOnAndHomeAfterGameOverLeavesNoSave()
     {
         string folder = Saved(Gaps, "#;#####;#####", points: 100, gameData: "{\"numMagicHat\":0,\"bestScored\":50}");
-        string[] shows = Shows(PlayerRun.Play("tap ButtonClassic; drag 0 0 0; wait 2; tap ButtonWatchVideo; wait 2; show; "
+        string[] shows = Shows(PlayerRun.Play("tap ButtonClassic; drag 0 0 0; wait 2; tap ButtonWatchVideo; pause; resume; wait 2; show; "
             + "drag 0 1 1; wait 2; tap ButtonNo; tap ButtonHome; tap ButtonClassic; show", folder));
         Assert.Contains("Ads: rewarded ad shown", shows[1]);
+        // Coming back from the video swaps no second block.
+        Assert.Single(shows[1].Split('\n'), l => l.Contains("Sound: useMagicHat"));
         Assert.Contains("mode Classic, Playing", shows[1]);
         Assert.Contains("tray 0: # ", shows[1]);
         Assert.Contains("Analytics: game_over_click_home", shows[2]);

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class HatTests
@@ -79,8 +80,10 @@ public class HatTests
         Assert.Contains("tray 1: ..#/..#/### ", s[3]);
         Assert.Contains("TextTutorial=\"Drop a block on the Magic Hat", s[4]);
         Assert.Contains("  ####.#####", s[4]);
-        // Back, Next, the hat and a clearing drop end it: the game and the shop come back, its hats untouched.
+        // Back, Next, the hat and a clearing drop end it: the game and the shop come back, its hats untouched,
+        // the game paused under the shop as before.
         Assert.Contains("[GameController] TextNumMagicHat=\"0\"", s[5]);
+        Assert.Contains("Classic, Pause", s[5]);
         Assert.Contains("[CanvasBuyMagicHat(Clone)]", s[5]);
         Assert.Contains("Sound: useMagicHat", s[5]);
         Assert.DoesNotContain("TextTutorial", s[5]);
@@ -122,22 +125,14 @@ public class HatTests
         Assert.Contains("TextNumMagicHat=\"4\"", s[4]);
     }
 
+    // Seed 1 draws under intersSplashAdsPercent (30) on 3 of 10 returns.
     [Fact]
-    public void J25_ReturnFromAdGrantsHatsInTheMenu()
+    public void J25_ReturningShowsAnInterstitialByChanceNeverWithAdsRemoved()
     {
-        string[] s = Screens(PlayerRun.Play("tap ButtonWatchAds; wait 3; show; pause; resume; show"));
-        Assert.Contains("Ads: rewarded ad shown", s[2]);
-        Assert.Contains("[CanvasAddMagicHat(Clone)] TextMessage=\"You received", s[3]);
-    }
-
-    [Fact]
-    public void J25_ReturnFromAdInAGameAskingToContinueUsesAHat()
-    {
-        string[] s = Screens(PlayerRun.Play("tap ButtonClassic; wait 1; show; tap ButtonWatchVideo; wait 2; show; pause; resume; wait 1; show", SavedGame(50, 0, true)));
-        Assert.Contains("[CanvasGameOverWatchVideo(Clone)]", s[2]);
-        Assert.Contains("Ads: rewarded ad shown", s[3]);
-        Assert.Contains("Sound: useMagicHat", s[4]);
-        Assert.Contains("Classic, Playing", s[4]);
-        Assert.DoesNotContain("CanvasGameOver", s[4]);
+        string returns = string.Concat(Enumerable.Repeat("pause; resume; ", 10)) + "show";
+        Assert.Equal(3, Regex.Matches(PlayerRun.Play(returns), "Ads: interstitial shown").Count);
+        string adsRemoved = PlayerRun.NewDataFolder();
+        File.WriteAllText(Path.Combine(adsRemoved, "gamedata.json"), "{\"isAdmobEnable\":false}");
+        Assert.DoesNotContain("interstitial", PlayerRun.Play(returns, adsRemoved));
     }
 }

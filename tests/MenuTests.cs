@@ -63,6 +63,9 @@ public class MenuTests
         string folder = PlayerRun.NewDataFolder();
         string output = PlayerRun.Play("tap ButtonGift; show; tap ButtonGift; show; quit", folder);
         string[] shows = output.Split("== ");
+        Assert.Contains("<ButtonGift GiftNormal> ImageGift[Gift] ImageHaveGiftNoti[GiftNoti]", shows[1]);
+        Assert.Contains("<ButtonGift GiftDisable> TextCountdown", shows[2]);
+        Assert.Contains("ImageWatchVideo[WatchVideo]", shows[2]);
         Assert.Contains("You received 1 Magic Hats!", shows[2]);
         Assert.Contains("Analytics: home_click_free_gift", shows[2]);
         Assert.Matches("TextCountdown=\"05:59:\\d\\d\"", shows[2]);
@@ -88,7 +91,8 @@ public class MenuTests
     public void J20_WatchAdGivesHatsAndTurnsTheButtonOff()
     {
         string folder = PlayerRun.NewDataFolder();
-        string output = PlayerRun.Play("tap ButtonWatchAds; show; quit", folder);
+        // Coming back from the ad does not pay again.
+        string output = PlayerRun.Play("tap ButtonWatchAds; show; pause; resume; show; quit", folder);
         Assert.Contains("Ads: rewarded ad shown", output);
         Assert.Contains("You received 1 Magic Hats!", output);
         Assert.Contains("<ButtonWatchAds off>", output);
@@ -103,6 +107,7 @@ public class MenuTests
         byte[] png = { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R', 0, 0, 0, 1, 0, 0, 0, 1, 8, 6, 0, 0, 0 };
         File.WriteAllBytes(Path.Combine(folder, "moregames", "game1.png"), png);
         string output = PlayerRun.Play("tap ButtonMoreGames1; show", folder);
+        Assert.Contains("<ButtonMoreGames0 picture 1x1> <ButtonMoreGames1>", output);
         Assert.DoesNotContain("WWWImage moregames/game1.png", output);
         Assert.Contains("WWWImage moregames/game2.png", output);
         Assert.Contains("OpenURL: market://details?id=com.example.game2", output);

@@ -90,6 +90,12 @@ public class ModeTests
         Assert.DoesNotContain("CanvasTutorialDoubleCross(Clone)", shows[4]);
         Assert.DoesNotContain("MagicHat", string.Join("", shows.Skip(1)));
         Assert.DoesNotContain("Exception", string.Join("", shows));
+        // A group of 40 tiles: one drop gives each 4 dots, and the drop is saved.
+        string group40 = Saved((x, y) => x < 8 && y < 5 ? 1 : 0, "#;#;#", 4, 5);
+        string output = PlayerRun.Play("tap ButtonDoubleCross; drag 0 9 9; show", group40);
+        Assert.Contains("most dots on a tile: 4", output);
+        Assert.DoesNotContain("Exception", output);
+        Assert.Contains("\"pointsScored\":6", File.ReadAllText(Path.Combine(group40, "progress.json")));
     }
 
     // Seed 1: the ice of the first daily game lies in rows 2, 4, 5, 6, 9; these drops break it all.
