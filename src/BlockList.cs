@@ -268,6 +268,7 @@ public class BlockList : MonoBehaviour
 		if (oldBlockScript.rotateButtonAction != null) {
 			oldBlockScript.rotateButton.onClick.RemoveListener (oldBlockScript.rotateButtonAction);
 			blockScript.rotateButton = oldBlockScript.rotateButton;
+			blockScript.rotateButton.interactable = blockScript.CheckBlockCanRotate ();
 			var newAction = new UnityEngine.Events.UnityAction (() => {
 				RotateBlock (newBlock);
 			});

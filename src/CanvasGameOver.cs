@@ -48,9 +48,9 @@ public class CanvasGameOver : CanvasGame
             mainImage.sprite = spriteBombExploded;
         }
 
-        // Always reads GameController, even when a hex game is running.
-        int finalpoint = GameController.instance.pointsScored;
-        int best = GameController.instance.GetBestScore();
+        GameController controller = GameData.GetSharedGamedata().isHex ? GameControllerHex.instance : GameController.instance;
+        int finalpoint = controller.pointsScored;
+        int best = controller.GetBestScore();
 
         textFinalPoints.text = finalpoint.ToString(VersionConfig.FORMAT_NUMBER);
         textBest.text = best.ToString(VersionConfig.FORMAT_NUMBER);
@@ -159,10 +159,10 @@ public class CanvasGameOver : CanvasGame
         //show point losing
         int finalpoint = 0;
         int best = 0;
-        // The hex branch leaves best at zero.
         if (GameData.GetSharedGamedata().isHex)
         {
             finalpoint = GameControllerHex.instance.pointsScored;
+            best = GameControllerHex.instance.GetBestScore();
         }
         else
         {

@@ -32,6 +32,7 @@ public class GameController : MonoBehaviour
     public Button[] buttonRotates;
 
     GameObject panelNumHatAdd;
+    int numHatAdd;
     public Text textNumMagicHat;
     public Text textPointsAdd;
     public Text textPointsScored;
@@ -1005,7 +1006,11 @@ public class GameController : MonoBehaviour
         {
             if (isTutorial && stepTutorial == 0)
             {
-                if (gameObjectToDrag != tutorialBlock) return;
+                if (gameObjectToDrag != tutorialBlock)
+                {
+                    gameObjectToDrag = null;
+                    return;
+                }
             }
 
             Block blockComponent = gameObjectToDrag.GetComponent<Block>();
@@ -1030,16 +1035,16 @@ public class GameController : MonoBehaviour
                 {
                     if (isTutorial)
                     {
-                        // The tutorial overrides the validity check. Step 0 accepts a drop only
-                        // where it clears exactly three columns, and step 1 where it clears at
-                        // least one.
+                        // The tutorial narrows the validity check. Step 0 accepts a legal drop
+                        // only where it clears exactly three columns, and step 1 where it clears
+                        // at least one.
                         if (stepTutorial == 0)
                         {
-                            canFill = numRows == 3;
+                            canFill = canFill && numRows == 3;
                         }
                         if (stepTutorial == 1)
                         {
-                            canFill = numRows > 0;
+                            canFill = canFill && numRows > 0;
                         }
                     }
 
@@ -1078,6 +1083,10 @@ public class GameController : MonoBehaviour
                 }
                 animatorMagicHatUsed.gameObject.SetActive(false);
                 draggingMode = false;
+            }
+            else
+            {
+                gameObjectToDrag = null;
             }
         }
     }
@@ -1359,9 +1368,14 @@ public class GameController : MonoBehaviour
     IEnumerator RunAnimationAddMagicHat(int numHat, float delayTime)
     {
         yield return new WaitForSeconds(delayTime);
+        // One popup at a time: a second one (a cleared board and a new thousand on one drop)
+        // waits until the first has landed.
+        while (isRunningAddMagicHatEffect)
+            yield return null;
         // The flag is set only after the delay, and cleared in DidRunAnimationAddMagicHat, which
         // the popup is expected to call. Until then Update handles no input.
         isRunningAddMagicHatEffect = true;
+        numHatAdd = numHat;
 
         AudioManager.PlaySound(AudioManager.Instance().collapseLevel3_2[0]);
 
@@ -1375,9 +1389,9 @@ public class GameController : MonoBehaviour
         panelNumHatAdd.transform.DOMove(magicHat.transform.position, 0.7f).OnComplete(() =>
         {
             Object.Destroy(panelNumHatAdd);
-            // The hat is added only when the popup reaches the hat icon, so the count updates when
-            // the animation lands.
-            gameData.numMagicHat++;
+            // The hats are added only when the popup reaches the hat icon, so the count updates
+            // when the animation lands.
+            gameData.numMagicHat += numHatAdd;
             UpdateNumMagicHatText();
             particleMagicHatAdd.GetComponent<ParticleSystem>().Play();
             animationMagicHatHalo.Play("ShowHalo", -1, 0f);
@@ -1438,6 +1452,8 @@ public class GameController : MonoBehaviour
             gameObjectToDrag.transform.localScale = localScaleOriginal;
             gameObjectToDrag.transform.position = localPosOriginal;
             draggingMode = false;
+            canFill = false;
+            gameObjectToDrag = null;
         }
     }
 

@@ -388,7 +388,7 @@ public class GlobalServices : MonoBehaviour
         {
             int idx = UnityEngine.Random.Range(1, 101);
 
-            if (idx < FirebaseRemoteConfig.ratePercent)
+            if (idx <= FirebaseRemoteConfig.ratePercent)
             {
                 didShowRateUs = true;
                 rateManager.RateGame();
