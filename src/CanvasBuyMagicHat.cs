@@ -6,7 +6,7 @@ public class CanvasBuyMagicHat : CanvasGame
 {
     public static CanvasBuyMagicHat instance;
     
-    static MNPopup.MNPopupAction rf = () => {};
+    static MNPopup.MNPopupAction ok = () => {};
     
     private void Awake()
     {
@@ -17,9 +17,6 @@ public class CanvasBuyMagicHat : CanvasGame
     public override void Start()
     {
         base.Start();
-
-        // The collected buttons are not used afterwards.
-        Button[] buttons = GetComponentsInChildren<Button>(true);
     }
 
     public override void DidShowPanelMain()
@@ -64,7 +61,7 @@ public class CanvasBuyMagicHat : CanvasGame
         else
         {
             MNPopup p = new MNPopup(Application.productName, "All ads removed!");
-            p.AddAction("OK", rf);
+            p.AddAction("OK", ok);
             p.Show();
         }
     }

@@ -106,8 +106,8 @@ public class DailyModeButton : MonoBehaviour
         }
         else
         {
-            GameObject objrefcanvasGameOverDailyMode = Resources.Load<GameObject>("Prefab/CanvasGameOverDailyModeIntro");
-            Instantiate(objrefcanvasGameOverDailyMode);
+            GameObject objrefCanvasGameOverDailyModeIntro = Resources.Load<GameObject>("Prefab/CanvasGameOverDailyModeIntro");
+            Instantiate(objrefCanvasGameOverDailyModeIntro);
         }
     }
 

@@ -255,7 +255,7 @@ public class GameController : MonoBehaviour
                     // Play resumes only through StartGameDailyMode, which the second message's
                     // tween calls when it completes, so the daily timer stays paused until both
                     // messages have shown.
-                    float delayTime2 = ShowMessageDailyMode(message2, delayTime1, "StartGameDailyMode");
+                    ShowMessageDailyMode(message2, delayTime1, "StartGameDailyMode");
                 }
                 // Ices are laid out half a second after the rule message ends, while the begin
                 // message is still on screen.
@@ -313,7 +313,6 @@ public class GameController : MonoBehaviour
             // In step 0 only this block reacts to touch; TouchBegan, TouchMoved and TouchEnded all
             // return early for any other object.
             tutorialBlock = (GameObject)blockListComp.listBlocks[1];
-            GameObject blockObj = (GameObject)blockListComp.listBlocks[1];
             {
                 // The hand points the tutorial block toward board cell [5,4], where the drop
                 // clears the three rows the tutorial expects.
@@ -497,8 +496,8 @@ public class GameController : MonoBehaviour
 
     public void ShowHandMagicHatTutorial()
     {
-        BlockList temp = blockList.GetComponent<BlockList>();
-        GameObject biggestBlockObj = temp.GetBiggestBlockObj();
+        BlockList blockListComp = blockList.GetComponent<BlockList>();
+        GameObject biggestBlockObj = blockListComp.GetBiggestBlockObj();
         ShowTutorialHand(biggestBlockObj.transform.position, magicHat.transform.position);
     }
 
@@ -1093,8 +1092,8 @@ public class GameController : MonoBehaviour
 
     public void AutoUseOneMagicHat()
     {
-        BlockList temp = blockList.GetComponent<BlockList>();
-        GameObject biggestBlockObj = temp.GetBiggestBlockObj();
+        BlockList blockListComp = blockList.GetComponent<BlockList>();
+        GameObject biggestBlockObj = blockListComp.GetBiggestBlockObj();
         // The biggest block glides to the hat, and UsingMagicHat runs when it arrives, the same
         // path as a manual drop.
         iTween.MoveTo(biggestBlockObj,
@@ -1156,7 +1155,7 @@ public class GameController : MonoBehaviour
     void SelectDragBlock()
     {
         int numBlockClear = 0;
-        int numScoredBlockScored = boardMono.SetSelectedBlock(selectedBlock, out numBlockClear);
+        int pointsAdd = boardMono.SetSelectedBlock(selectedBlock, out numBlockClear);
         // The previous score is kept so the counter and the progress bar animate from it.
         lastPointsScored = pointsScored;
 
@@ -1204,10 +1203,10 @@ public class GameController : MonoBehaviour
             if (gameMode != GameMode.DailyMode)
             {
                 // normal score point
-                pointsScored += numScoredBlockScored;
+                pointsScored += pointsAdd;
 
                 // update score points text to screen
-                textPointsAdd.text = "+" + numScoredBlockScored;
+                textPointsAdd.text = "+" + pointsAdd;
                 textPointsAdd.gameObject.SetActive(true);
                 textPointsAdd.transform.position = Camera.main.WorldToScreenPoint(selectedBlock.transform.position);
                 iTween.MoveBy(textPointsAdd.gameObject, iTween.Hash("amount", new Vector3(0f, 100f, 0f),
@@ -1252,11 +1251,11 @@ public class GameController : MonoBehaviour
             }
 
             // remove selected block from blockList
-            BlockList temp = blockList.GetComponent<BlockList>();
+            BlockList blockListComp = blockList.GetComponent<BlockList>();
 
             // The block is removed before saving and before the game-over check, so both see the
             // remaining hand.
-            temp.RemoveBlock(selectedBlock);
+            blockListComp.RemoveBlock(selectedBlock);
 
             CheckDoubleCrossDots();
 
